@@ -20,6 +20,18 @@ public class CameraZone : MonoBehaviour
         CameraMovement.ExitCameraZone(this);
     }
 
+    void OnTriggerEnter(Collider c)
+    {
+        if (c.gameObject == Character.Instance.gameObject)
+            Activate();
+    }
+
+    void OnTriggerExit(Collider c)
+    {
+        if (c.gameObject == Character.Instance.gameObject)
+            Deactivate();
+    }
+
     void OnDrawGizmosSelected()
     {
         Gizmos.color = Color.cyan;

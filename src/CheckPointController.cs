@@ -109,7 +109,7 @@ public class CheckPointController : MonoBehaviour
     {
         for(int i = 0; i < _checkpointIds.Length; i++)
         {         
-            if(_checkpointIds[i] == id)
+            if(_checkpoints[i].Id == id)
             {
                 return _checkpoints[i];
             }

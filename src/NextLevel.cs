@@ -67,7 +67,7 @@ public class NextLevel : MonoBehaviour
 
     }
 
-    void onDestroy()
+    void OnDestroy()
     {
         _instance = null;
     }

@@ -63,9 +63,8 @@ public class TutorialPlunge : PlayerInteractionDistance
 
     void Update () 
     {
-        // Re-enabled every frame after the start, so this overrides the disabling in
-        // HandleOnGunHitObject. That handler also clears _enabled.
-        if (_startPlungeTutorial)
+        // Kept on after the start until hitting the next bookshelf clears _enabled.
+        if (_startPlungeTutorial && _enabled)
         {
             _switchTexture.enabled = true;
         }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AudioAnimationFear : MonoBehaviour
+{
+    public AudioEvent die;
+
+    public void Die()
+    {
+        AudioManager.Play(die, transform.position);
+    }
+}

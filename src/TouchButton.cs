@@ -1,0 +1,6 @@
+/// <summary>
+/// A menu button.
+/// </summary>
+public class TouchButton : TouchableEvents
+{
+}

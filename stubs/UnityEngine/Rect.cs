@@ -1,0 +1,36 @@
+// Stand-in for the Unity engine's Rect: an axis-aligned rectangle (x, y is its minimum corner).
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height)
+        {
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
+        }
+
+        public float xMin { get { return x; } }
+        public float yMin { get { return y; } }
+        public float xMax { get { return x + width; } }
+        public float yMax { get { return y + height; } }
+        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
+
+        // The minimum edges are inside, the maximum edges are not.
+        public bool Contains(Vector2 point)
+        {
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+        }
+
+        public bool Contains(Vector3 point)
+        {
+            return Contains(new Vector2(point.x, point.y));
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine's TrailRenderer: a renderer of a trail that lasts some time.
+namespace UnityEngine
+{
+    public class TrailRenderer : Renderer
+    {
+        public float time = 5f;
+    }
+}
