@@ -33,6 +33,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // As the engine quitting: live behaviours get OnDisable first, so scripts leave static registries.
+            foreach (MonoBehaviour b in behaviours.ToArray()) if (Live(b)) Send(b, "OnDisable");
             foreach (GameObject go in objects) MarkDestroyed(go);
             foreach (Object asset in assets.Values) MarkDestroyed(asset);
             objects.Clear();
@@ -53,7 +55,7 @@ namespace UnityEngine
         {
             obj._destroyed = true;
             GameObject go = obj as GameObject;
-            if (go == null) return;
+            if (go is null) return;
             foreach (Component c in go._components) c._destroyed = true;
             foreach (Transform child in go.transform._children) MarkDestroyed(child.gameObject);
         }

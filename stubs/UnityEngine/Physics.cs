@@ -161,6 +161,7 @@ namespace UnityEngine
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if ((ra == null && rb == null) || ra == rb || a.gameObject == b.gameObject || Ignored(a, b)) continue;
                     if (!a.bounds.Intersects(b.bounds)) continue;
+                    if ((TurnedInPlane(a) || TurnedInPlane(b)) && PlaneContacts(a, b).Count == 0) continue;
                     var pair = Pair(a, b);
                     now[pair] = a.isTrigger || b.isTrigger;
                     messages.Add(new KeyValuePair<Tuple<Collider, Collider>, string>(pair, _touching.ContainsKey(pair) ? "Stay" : "Enter"));
@@ -210,7 +211,63 @@ namespace UnityEngine
             collision.collider = other;
             collision.relativeVelocity = (rb != null ? rb.velocity : Vector3.zero) - (ra != null ? ra.velocity : Vector3.zero);
             collision.contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } };
+            if (TurnedInPlane(self) || TurnedInPlane(other))
+            {
+                collision.contacts = PlaneContacts(self, other).ConvertAll(p => new ContactPoint { point = p, normal = normal, thisCollider = self, otherCollider = other }).ToArray();
+            }
             return collision;
+        }
+
+        // A box turned about z (not by a multiple of 90 degrees) is not its world bounds: it touches another
+        // only where their outlines in the x-y plane meet, as the engine's boxes would.
+        private static bool TurnedInPlane(Collider c)
+        {
+            Vector3 x = c.transform.rotation * Vector3.right;
+            return Math.Abs(x.x) > 1e-4f && Math.Abs(x.y) > 1e-4f;
+        }
+
+        private static Vector2[] PlaneCorners(Collider c)
+        {
+            Vector3 o = c.LocalCenter, h = c.LocalSize * 0.5f;
+            Transform t = c.transform;
+            return new Vector2[] {
+                t.TransformPoint(o + new Vector3(-h.x, -h.y, 0)), t.TransformPoint(o + new Vector3(h.x, -h.y, 0)),
+                t.TransformPoint(o + new Vector3(h.x, h.y, 0)), t.TransformPoint(o + new Vector3(-h.x, h.y, 0)) };
+        }
+
+        // The contact points of two boxes in the x-y plane: where their edges cross, and corners of one inside the other.
+        private static List<Vector3> PlaneContacts(Collider a, Collider b)
+        {
+            Vector2[] p = PlaneCorners(a), q = PlaneCorners(b);
+            float z = (a.bounds.center.z + b.bounds.center.z) / 2;
+            var points = new List<Vector3>();
+            for (int i = 0; i < 4; i++)
+            {
+                if (Inside(q, p[i])) points.Add(new Vector3(p[i].x, p[i].y, z));
+                if (Inside(p, q[i])) points.Add(new Vector3(q[i].x, q[i].y, z));
+                for (int j = 0; j < 4; j++)
+                {
+                    Vector2 r = p[(i + 1) % 4] - p[i], s = q[(j + 1) % 4] - q[j], d = q[j] - p[i];
+                    float cross = r.x * s.y - r.y * s.x;
+                    if (cross == 0f) continue;
+                    float u = (d.x * s.y - d.y * s.x) / cross, v = (d.x * r.y - d.y * r.x) / cross;
+                    if (u >= 0f && u <= 1f && v >= 0f && v <= 1f) points.Add(new Vector3(p[i].x + u * r.x, p[i].y + u * r.y, z));
+                }
+            }
+            return points;
+        }
+
+        private static bool Inside(Vector2[] box, Vector2 point)
+        {
+            int sign = 0;
+            for (int i = 0; i < 4; i++)
+            {
+                Vector2 e = box[(i + 1) % 4] - box[i], d = point - box[i];
+                int side = Math.Sign(e.x * d.y - e.y * d.x);
+                if (side != 0 && sign != 0 && side != sign) return false;
+                if (side != 0) sign = side;
+            }
+            return true;
         }
     }
 }
