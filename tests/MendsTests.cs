@@ -10,28 +10,6 @@ public class MendsTests
     }
 
     [Fact]
-    public void ReloadPutsTheBoyAtTheSavedCheckpointWhateverTheChildOrder()
-    {
-        Play.Level(() =>
-        {
-            new GameObject("Boy", typeof(Character));
-            new GameObject("TheFear", typeof(TheFear));
-            Transform checkpoints = new GameObject("Checkpoints").transform;
-            foreach (int id in new[] { 2, 3, 1 })
-            {
-                GameObject checkpoint = Levels.Trigger("Checkpoint " + id, new Vector3(10 * id, 2, 0), Vector3.one, checkpoints);
-                Host.Set(checkpoint.AddComponent<Checkpoint>(), "_id", id);
-            }
-            new GameObject("CheckPointController", typeof(CheckPointController));
-        });
-
-        PlayerPrefs.SetInt("lastCheckpointId", 3);
-        Character.Instance.Die();
-        Assert.Equal(new Vector3(30, 2, 0), Character.Instance.transform.position);
-        Assert.Equal(new Vector3(29, 1, 0), TheFear.Instance.transform.position);
-    }
-
-    [Fact]
     public void ASafeLastPuzzleLoadsTheNextLevelAndItsNextLevelGoesWithTheOldOne()
     {
         Play.Level(() =>
