@@ -23,22 +23,6 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return _keys.Count; } }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
-        }
-
-        // Keeps the keys in time order; returns the new key's index.
-        public int AddKey(Keyframe key)
-        {
-            int i = 0;
-            while (i < _keys.Count && _keys[i].time <= key.time) i++;
-            _keys.Insert(i, key);
-            return i;
-        }
-
         // Before the first key its value, after the last key its value, an empty curve 0.
         public float Evaluate(float time)
         {

@@ -9,20 +9,16 @@ namespace UnityEngine
         internal int _nameHash;
 
         public int nameHash { get { return _nameHash; } }
-
-        public bool IsName(string name) { return Animator.StringToHash(name) == _nameHash; }
     }
 
     public class Animator : Behaviour
     {
         [NonSerialized] private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         [NonSerialized] private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        [NonSerialized] private readonly Dictionary<string, int> _ints = new Dictionary<string, int>();
         private readonly List<float> _layerWeights = new List<float> { 1f };
         [NonSerialized] private int _state;
 
         public bool applyRootMotion;
-        public float speed = 1f;
 
         public int layerCount
         {
@@ -42,10 +38,8 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) { _bools[name] = true; }
-        public void ResetTrigger(string name) { _bools[name] = false; }
         public void SetBool(string name, bool value) { _bools[name] = value; }
         public void SetFloat(string name, float value) { _floats[name] = value; }
-        public void SetInteger(string name, int value) { _ints[name] = value; }
 
         public bool GetBool(string name)
         {
@@ -59,12 +53,6 @@ namespace UnityEngine
             return _floats.TryGetValue(name, out value) ? value : 0f;
         }
 
-        public int GetInteger(string name)
-        {
-            int value;
-            return _ints.TryGetValue(name, out value) ? value : 0;
-        }
-
         public void Play(string stateName) { _state = StringToHash(stateName); }
         public void Play(int stateNameHash) { _state = stateNameHash; }
         public void Play(int stateNameHash, int layer, float normalizedTime) { _state = stateNameHash; }
@@ -75,6 +63,5 @@ namespace UnityEngine
         }
 
         public void SetLayerWeight(int layerIndex, float weight) { _layerWeights[layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { return _layerWeights[layerIndex]; }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
         public float minDistance = 1f;
@@ -20,13 +19,6 @@ namespace UnityEngine
         public bool isPlaying
         {
             get { return _playing && (loop || Time._time < _startedAt + Length); }
-        }
-
-        // Seconds into the clip.
-        public float time
-        {
-            get { return _playing ? (float)(Time._time - _startedAt) * Math.Abs(pitch) : 0f; }
-            set { _startedAt = Time._time - value / Math.Abs(pitch); }
         }
 
         private double Length { get { return clip == null || pitch == 0f ? 0 : clip.length / Math.Abs(pitch); } }

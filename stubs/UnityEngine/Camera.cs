@@ -7,9 +7,6 @@ namespace UnityEngine
 
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public bool orthographic;
 
         // The first enabled camera on an active object tagged "MainCamera", else the first enabled one.
         public static Camera main

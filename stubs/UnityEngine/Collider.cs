@@ -52,11 +52,6 @@ namespace UnityEngine
             return bounds.ClosestPoint(position);
         }
 
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Physics.RayBox(this, ray.origin, ray.direction, maxDistance, out hitInfo);
-        }
-
         // Enabled, on an active object of the running level.
         internal bool InPlay
         {

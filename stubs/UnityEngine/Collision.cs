@@ -4,19 +4,14 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
 
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 }

@@ -27,20 +27,13 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
 
         // Engine parts that act when they wake (an AudioSource that plays on awake).
         internal virtual void OnWake() { }

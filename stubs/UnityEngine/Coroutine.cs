@@ -19,18 +19,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour _owner;
-        internal readonly IEnumerator _routine;
         internal readonly string _methodName;
         internal bool _done;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
@@ -41,7 +32,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             _owner = owner;
-            _routine = routine;
             _methodName = methodName;
             _stack.Push(routine);
         }

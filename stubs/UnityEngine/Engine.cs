@@ -12,7 +12,6 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
-        internal static readonly List<KeyValuePair<Object, double>> delayedDestroys = new List<KeyValuePair<Object, double>>();
         internal static readonly List<KeyValuePair<string, Action>> levels = new List<KeyValuePair<string, Action>>();
         internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         private static readonly Dictionary<Tuple<Type, string, Type>, MethodInfo> _methods = new Dictionary<Tuple<Type, string, Type>, MethodInfo>();
@@ -41,7 +40,6 @@ namespace UnityEngine
             behaviours.Clear();
             coroutines.Clear();
             invokes.Clear();
-            delayedDestroys.Clear();
             levels.Clear();
             assets.Clear();
             Physics.Reset();
@@ -156,12 +154,6 @@ namespace UnityEngine
         {
             inFrame = true;
             Time.Advance(deltaTime);
-            foreach (KeyValuePair<Object, double> d in delayedDestroys.ToArray())
-            {
-                if (d.Value > Time._time + 1e-6) continue;
-                delayedDestroys.Remove(d);
-                Object.DestroyNow(d.Key);
-            }
             Pass(null);
             Pass("FixedUpdate");
             Physics.Step();

@@ -15,10 +15,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -39,7 +35,6 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
         internal void AddRaw(Component c)
@@ -101,11 +96,6 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return _components.FindAll(type.IsInstanceOfType).ToArray();
-        }
-
         public T[] GetComponents<T>()
         {
             return _components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray();
@@ -135,17 +125,6 @@ namespace UnityEngine
             if (!includeInactive && !go.activeInHierarchy) return;
             found.AddRange(go.GetComponents<T>());
             foreach (Transform child in go._transform._children) Collect(child.gameObject, includeInactive, found);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = _transform; t != null; t = t._parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
         }
 
         public bool activeSelf { get { return _activeSelf; } }
@@ -200,11 +179,6 @@ namespace UnityEngine
             Send(methodName, value, true, options);
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            Send(methodName, null, false, options);
-        }
-
         // Every script on the object that has the method gets it (private methods too).
         private void Send(string methodName, object value, bool hasArg, SendMessageOptions options)
         {
@@ -239,7 +213,6 @@ namespace UnityEngine
             go.AddComponent<MeshRenderer>();
             if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
             else if (type == PrimitiveType.Capsule || type == PrimitiveType.Cylinder) go.AddComponent<CapsuleCollider>();
-            else go.AddComponent<BoxCollider>();
             return go;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's LineRenderer: keeps its width and points, which a host can read.
+// Stand-in for the Unity engine's LineRenderer: keeps its points, which a host can read.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,13 +6,9 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public readonly List<Vector3> positions = new List<Vector3>();
-        public float startWidth = 1f;
-        public float endWidth = 1f;
 
         public void SetWidth(float start, float end)
         {
-            startWidth = start;
-            endWidth = end;
         }
 
         public void SetVertexCount(int count)

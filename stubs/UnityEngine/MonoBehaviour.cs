@@ -56,30 +56,12 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.coroutines)
-            {
-                if (co._owner == this && co._routine == routine) co._done = true;
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine._owner == this) routine._done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in Engine.coroutines)
             {
                 if (co._owner == this) co._done = true;
             }
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            InvokeRepeating(methodName, time, 0f);
         }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
@@ -93,24 +75,6 @@ namespace UnityEngine
             {
                 if (inv.owner == this) inv.cancelled = true;
             }
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            foreach (Engine.Invocation inv in Engine.invokes)
-            {
-                if (inv.owner == this && inv.method == methodName) inv.cancelled = true;
-            }
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.invokes.Exists(inv => inv.owner == this && inv.method == methodName && !inv.cancelled);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

@@ -24,10 +24,6 @@ namespace UnityEngine
             set { _name = value; }
         }
 
-        public int GetInstanceID() { return _id; }
-
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-
         // A destroyed object equals null, as in the engine.
         public static bool operator ==(Object a, Object b)
         {
@@ -146,12 +142,6 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             DestroyNow(obj);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            if (t <= 0f) DestroyNow(obj);
-            else if (obj != null) Engine.delayedDestroys.Add(new KeyValuePair<Object, double>(obj, Time._time + t));
         }
 
         internal static void DestroyNow(Object obj)

@@ -22,12 +22,6 @@ namespace UnityEngine
             gravity = new Vector3(0f, -9.81f, 0f);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, distance, layerMask);
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             RaycastHit[] hits = RaycastAll(origin, direction, distance, layerMask);
@@ -35,19 +29,9 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
-        public static bool Raycast(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(ray.origin, ray.direction, distance, layerMask);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return RaycastAll(ray.origin, ray.direction, distance, layerMask);
         }
 
         // Every collider in play on a layer of the mask, triggers left out; nearest first.
@@ -193,27 +177,18 @@ namespace UnityEngine
             if (body != null && body.gameObject != self.gameObject) body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         }
 
-        // One contact: the point of the overlap nearest this collider's center, the normal pushing this one out.
+        // One contact: the point of the overlap nearest this collider's center.
         private static Collision MakeCollision(Collider self, Collider other)
         {
             Bounds a = self.bounds, b = other.bounds;
             Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max);
             Vector3 point = new Vector3(Mathf.Clamp(a.center.x, lo.x, hi.x), Mathf.Clamp(a.center.y, lo.y, hi.y), Mathf.Clamp(a.center.z, lo.z, hi.z));
-            int axis = 0;
-            for (int i = 1; i < 3; i++)
-            {
-                if (hi[i] - lo[i] < hi[axis] - lo[axis]) axis = i;
-            }
-            Vector3 normal = Vector3.zero;
-            normal[axis] = a.center[axis] >= b.center[axis] ? 1f : -1f;
-            Rigidbody ra = self.attachedRigidbody, rb = other.attachedRigidbody;
             Collision collision = new Collision();
             collision.collider = other;
-            collision.relativeVelocity = (rb != null ? rb.velocity : Vector3.zero) - (ra != null ? ra.velocity : Vector3.zero);
-            collision.contacts = new[] { new ContactPoint { point = point, normal = normal, thisCollider = self, otherCollider = other } };
+            collision.contacts = new[] { new ContactPoint { point = point } };
             if (TurnedInPlane(self) || TurnedInPlane(other))
             {
-                collision.contacts = PlaneContacts(self, other).ConvertAll(p => new ContactPoint { point = p, normal = normal, thisCollider = self, otherCollider = other }).ToArray();
+                collision.contacts = PlaneContacts(self, other).ConvertAll(p => new ContactPoint { point = p }).ToArray();
             }
             return collision;
         }

@@ -13,12 +13,6 @@ namespace UnityEngine
             return _values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object v;
-            return _values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             object v;
@@ -26,14 +20,10 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { _values[key] = value; }
-        public static void SetFloat(string key, float value) { _values[key] = value; }
         public static void SetString(string key, string value) { _values[key] = value; }
 
         public static bool HasKey(string key) { return _values.ContainsKey(key); }
         public static void DeleteKey(string key) { _values.Remove(key); }
         public static void DeleteAll() { _values.Clear(); }
-
-        // Nothing to write: the values live in memory.
-        public static void Save() { }
     }
 }

@@ -136,20 +136,5 @@ namespace UnityEngine
             Vector3 t = 2f * Vector3.Cross(qv, v);
             return v + q.w * t + Vector3.Cross(qv, t);
         }
-
-        static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-
-        // Same rotation (q and -q included), within float error.
-        public static bool operator ==(Quaternion a, Quaternion b) { return Math.Abs(Dot(a, b)) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-        public override bool Equals(object other)
-        {
-            if (!(other is Quaternion)) return false;
-            Quaternion q = (Quaternion)other;
-            return x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-        }
-
-        public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
     }
 }

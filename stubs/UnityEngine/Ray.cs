@@ -18,10 +18,5 @@ namespace UnityEngine
             get { return _direction; }
             set { _direction = value.normalized; }
         }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return origin + _direction * distance;
-        }
     }
 }

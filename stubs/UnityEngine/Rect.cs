@@ -20,7 +20,6 @@ namespace UnityEngine
         public float yMin { get { return y; } }
         public float xMax { get { return x + width; } }
         public float yMax { get { return y + height; } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
 
         // The minimum edges are inside, the maximum edges are not.
         public bool Contains(Vector2 point)

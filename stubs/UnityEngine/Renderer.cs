@@ -12,11 +12,5 @@ namespace UnityEngine
             get { return _material ?? (_material = new Material()); }
             set { _material = value; }
         }
-
-        public Material sharedMaterial
-        {
-            get { return _material; }
-            set { _material = value; }
-        }
     }
 }

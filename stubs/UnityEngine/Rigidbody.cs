@@ -6,12 +6,9 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public RigidbodyConstraints constraints;
         public bool useGravity = true;
-        public bool isKinematic;
         public float mass = 1f;
-        public float drag;
 
         public Vector3 position
         {
@@ -19,15 +16,7 @@ namespace UnityEngine
             set { transform.position = value; }
         }
 
-        public Quaternion rotation
-        {
-            get { return transform.rotation; }
-            set { transform.rotation = value; }
-        }
-
         public void MovePosition(Vector3 position) { transform.position = position; }
-
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
@@ -36,7 +25,6 @@ namespace UnityEngine
             if (mode == ForceMode.VelocityChange) velocity += force;
             else if (mode == ForceMode.Impulse) velocity += force / mass;
             else if (mode == ForceMode.Force) velocity += force * Time.fixedDeltaTime / mass;
-            else velocity += force * Time.fixedDeltaTime;
         }
 
         // For each other solid collider that the body's boxes, moved along direction up to distance, would

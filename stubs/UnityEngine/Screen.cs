@@ -1,11 +1,10 @@
-// Stand-in for the Unity engine's Screen: the screen size the host sets (1024 x 768 at 160 dpi by default).
+// Stand-in for the Unity engine's Screen: the screen size the host sets (1024 x 768 by default).
 namespace UnityEngine
 {
     public static class Screen
     {
         public static int width { get; private set; } = 1024;
         public static int height { get; private set; } = 768;
-        public static float dpi { get; internal set; } = 160f;
 
         internal static void Set(int width, int height)
         {

@@ -4,7 +4,5 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
-        public int fontSize;
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine's Transform: position, rotation and scale in a parent chain, and the children.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform _parent;
         [NonSerialized] internal readonly List<Transform> _children = new List<Transform>();
@@ -35,12 +34,6 @@ namespace UnityEngine
             set { _localScale = value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return _localRotation.eulerAngles; }
-            set { _localRotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 position
         {
             get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
@@ -64,19 +57,12 @@ namespace UnityEngine
             get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
         }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Transform parent
         {
             get { return _parent; }
             set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
         }
 
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -126,21 +112,9 @@ namespace UnityEngine
 
         public Transform FindChild(string name) { return Find(name); }
 
-        public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
-
         public void Rotate(Vector3 eulerAngles)
         {
             _localRotation = _localRotation * Quaternion.Euler(eulerAngles);
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle));
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
         }
 
         public void LookAt(Vector3 worldPosition)
@@ -160,11 +134,6 @@ namespace UnityEngine
             Vector3 p = _parent == null ? point : _parent.InverseTransformPoint(point);
             p = Quaternion.Inverse(_localRotation) * (p - _localPosition);
             return new Vector3(p.x / _localScale.x, p.y / _localScale.y, p.z / _localScale.z);
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
         }
     }
 }

@@ -2,6 +2,8 @@
 using System;
 using System.Globalization;
 
+#pragma warning disable 660, 661
+
 namespace UnityEngine
 {
     public struct Vector2
@@ -16,33 +18,8 @@ namespace UnityEngine
         }
 
         public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 one { get { return new Vector2(1, 1); } }
         public static Vector2 up { get { return new Vector2(0, 1); } }
-        public static Vector2 down { get { return new Vector2(0, -1); } }
-        public static Vector2 left { get { return new Vector2(-1, 0); } }
         public static Vector2 right { get { return new Vector2(1, 0); } }
-
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
-        }
 
         public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -54,17 +31,6 @@ namespace UnityEngine
                 float m = magnitude;
                 return m > 1e-5f ? this / m : zero;
             }
-        }
-
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return a + (b - a) * t;
         }
 
         public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
@@ -83,15 +49,6 @@ namespace UnityEngine
 
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-
-        public override bool Equals(object other)
-        {
-            if (!(other is Vector2)) return false;
-            Vector2 v = (Vector2)other;
-            return x.Equals(v.x) && y.Equals(v.y);
-        }
-
-        public override int GetHashCode() { return HashCode.Combine(x, y); }
 
         public override string ToString()
         {
