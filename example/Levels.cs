@@ -121,7 +121,7 @@ public static class Levels
         Host.Set(Box("LightSwitch", new Vector3(7, 3, 0), Vector3.one).AddComponent<LightSwitch>(), "_light", light);
 
         new GameObject("CheckPointController", typeof(CheckPointController));
-        NextLevel next = new GameObject("NextLevel").AddComponent<NextLevel>();
+        NextLevel next = Trigger("NextLevel", new Vector3(14, 1, 0), new Vector3(1, 3, 1)).AddComponent<NextLevel>();
         next.nextLevel = "Title";
         next.lastPuzzleCheckpoint = checkpoint.GetComponent<Checkpoint>();
 

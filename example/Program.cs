@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the host: loads the title, taps the tutorial level's button, runs, shoots the rope at a block
-/// and swings, lets go, walks the Fear into a checkpoint and lights the socks, printing what the game
-/// says and saves.
+/// and swings, lets go, walks the Fear into a checkpoint, lights the socks and walks the boy into the
+/// level's exit, printing what the game says and saves.
 /// </summary>
 public static class Program
 {
@@ -70,6 +70,22 @@ public static class Program
         {
             Say("  " + key + " = " + (PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key, PlayerPrefs.GetInt(key).ToString()) : "(none)"));
         }
+
+        Say("The Fear walks on, the boy walks into the exit");
+        PlayerEvents.Instance.OnLevelComplete += () => Event("LevelComplete");
+        // The walks' root motion.
+        for (int i = 0; i < 30; i++)
+        {
+            fear.position += Vector3.right * 0.2f;
+            Step(1);
+        }
+        for (int i = 0; i < 30; i++)
+        {
+            boy.position += Vector3.right * 0.2f;
+            Step(1);
+        }
+        Step(110);
+        Say("Next level loaded: " + Application.loadedLevelName);
     }
 
     static void Listen()

@@ -9,6 +9,8 @@ public class NextLevel : MonoBehaviour
 
     public string nextLevel = string.Empty;
     public Checkpoint lastPuzzleCheckpoint;
+    // How long the boy runs off before the next level loads.
+    public float waitDuration = 2f;
 
     void Awake()
     {
@@ -65,6 +67,14 @@ public class NextLevel : MonoBehaviour
             yield return null;
         }
 
+    }
+
+    void OnTriggerEnter(Collider col)
+    {
+        if (col.gameObject == Character.Instance.gameObject)
+        {
+            LoadNextLevel(waitDuration);
+        }
     }
 
     void OnDestroy()

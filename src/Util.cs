@@ -21,7 +21,7 @@ public static class Util
     }
 
     /// <summary>
-    /// Lines to show on screen: persistent ones, one a key kept up to date, and timed ones.
+    /// Lines to show on screen, one a key kept up to date; timed lines are only logged.
     /// </summary>
     public static class Debug
     {
@@ -31,14 +31,7 @@ public static class Util
             public object value;
         }
 
-        public class TimedLine
-        {
-            public string line;
-            public float endTime;
-        }
-
         public static readonly List<DebugLine> DebugLinesPersistent = new List<DebugLine>();
-        public static readonly List<TimedLine> DebugLines = new List<TimedLine>();
 
         public static void Persistent(string key, object value)
         {
@@ -56,8 +49,6 @@ public static class Util
         public static void Log(string text, float seconds)
         {
             UnityEngine.Debug.Log(text);
-            DebugLines.RemoveAll(timedLine => timedLine.endTime <= Time.time);
-            DebugLines.Add(new TimedLine { line = text, endTime = Time.time + seconds });
         }
     }
 

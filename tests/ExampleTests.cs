@@ -6,7 +6,7 @@ using Xunit;
 public class ExampleTests
 {
     [Fact]
-    public void TheStartPlaysTheTutorialToAPuzzleSolved()
+    public void TheStartPlaysTheTutorialToThePuzzleSolvedAndTheNextLevel()
     {
         StringWriter output = new StringWriter();
         TextWriter console = Console.Out;
@@ -26,7 +26,10 @@ public class ExampleTests
         Assert.Contains("event: GunHitObject Block", text);
         Assert.Contains("event: JumpOffRope", text);
         Assert.Contains("Puzzle completed: True, the Fear is scared: False", text);
-        Assert.Equal(1, PlayerPrefs.GetInt("lastCheckpointId"));
-        Assert.Equal("true", PlayerPrefs.GetString("lastCheckpointSafe"));
+        Assert.Contains("lastCheckpointId = 1", text);
+        Assert.Contains("lastCheckpointSafe = true", text);
+        Assert.Contains("event: LevelComplete", text);
+        Assert.EndsWith("> Next level loaded: Title" + Environment.NewLine, text);
+        Assert.False(PlayerPrefs.HasKey("lastCheckpointId"));
     }
 }

@@ -521,28 +521,37 @@ public class FearPuzzleTests
     }
 
     [Fact]
-    public void NextLevelLoadsOnlyOnceTheLastPuzzlesCheckpointIsSafe()
+    public void TheBoyWalkingIntoTheExitLoadsTheNextLevelOnlyOnceTheLastPuzzlesCheckpointIsSafe()
     {
         Play.Level(() =>
         {
             FearLevel(0, -2, 1);
-            NextLevel next = new GameObject("NextLevel").AddComponent<NextLevel>();
+            NextLevel next = Levels.Trigger("NextLevel", new Vector3(12, 1, 0), new Vector3(1, 3, 1)).AddComponent<NextLevel>();
             next.nextLevel = "Next";
             next.lastPuzzleCheckpoint = Find(1);
+            next.waitDuration = 1f;
         });
         Host.RegisterLevel("Next", () => { });
         bool completed = false;
         PlayerEvents.Instance.OnLevelComplete += () => completed = true;
-        NextLevel.LoadNextLevel(1);
+        BoyTo(12);
+        Host.Step(2);
         Assert.Equal("You haven't convinced The Fear yet", Subtitle());
         Assert.False(completed);
 
+        BoyTo(0);
         FearTo(6);
         Host.Step(2);
         Find(1).Safe = true;
-        NextLevel.LoadNextLevel(1);
+        FearTo(12);
+        Host.Step(2);
+        Assert.False(completed);
+        BoyTo(12);
+        Host.Step(2);
         Assert.True(completed);
-        Host.Step(55);
+        Host.Step(45);
+        Assert.Equal("Test", Application.loadedLevelName);
+        Host.Step(10);
         Assert.Equal("Next", Application.loadedLevelName);
         Assert.False(PlayerPrefs.HasKey("lastCheckpointId") || PlayerPrefs.HasKey("CONTINUE_lastCheckpointId"));
     }

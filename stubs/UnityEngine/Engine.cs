@@ -163,6 +163,7 @@ namespace UnityEngine
             RunInvokes();
             Pass("LateUpdate");
             Pass("OnGUI");
+            GUI.Clear();
             inFrame = false;
             if (pendingLevel >= 0)
             {

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's GUI: draws nothing; a button reports the clicks the host makes on it.
+// Stand-in for the Unity engine's GUI: draws nothing; a button reports the clicks the host makes on it
+// during the next frame's GUI pass.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,6 +17,12 @@ namespace UnityEngine
         internal static void Click(string text)
         {
             _clicks.Add(text);
+        }
+
+        // Clicks last for one GUI pass.
+        internal static void Clear()
+        {
+            _clicks.Clear();
         }
     }
 }
