@@ -72,7 +72,10 @@ public class CharacterMovement : MonoBehaviour
     void OnDisable()
     {
         Disable();
-        PlayerEvents.Instance.OnLevelComplete -= LevelComplete;
+        if (PlayerEvents.Instance)
+        {
+            PlayerEvents.Instance.OnLevelComplete -= LevelComplete;
+        }
     }
 
     void LevelComplete()

@@ -29,6 +29,7 @@ public class ExampleTests
         Assert.Contains("lastCheckpointId = 1", text);
         Assert.Contains("lastCheckpointSafe = true", text);
         Assert.Contains("event: LevelComplete", text);
+        Assert.DoesNotContain("Exception", text);
         Assert.EndsWith("> Next level loaded: Title" + Environment.NewLine, text);
         Assert.False(PlayerPrefs.HasKey("lastCheckpointId"));
     }
