@@ -67,7 +67,8 @@ public class EndGame : Touchable {
         Character.Instance.GetComponent<Animator>().enabled = false;
 		TouchManager.Instance.enabled = true;
 		Character.Instance.transform.rotation = Quaternion.LookRotation(Vector3.right);
-		Character.Instance.GetComponent<SetZaxisToZero>().enabled = true;
+		if(Character.Instance.GetComponent<SetZaxisToZero>())
+			Character.Instance.GetComponent<SetZaxisToZero>().enabled = true;
 		Character.Instance.rigidbody.constraints = RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePositionZ;
 		_animator.SetBool("endBool",false);
 	}

@@ -428,6 +428,7 @@ public class AudioMenuTests
         Host.Step(55);
         Assert.Equal(1f, Fade.Instance.alpha);
         Assert.True(TouchManager.Instance.enabled);
+        Assert.False(animator.GetBool("endBool"));
         Host.Step(1000);
         Assert.Equal("Title", Application.loadedLevelName);
     }
