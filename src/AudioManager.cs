@@ -85,14 +85,15 @@ public class AudioManager : MonoBehaviour
 				_ambient = fadeIn;
 		}
 		float time = 0;
+		float level = isMusic ? musicVolume : ambienceVolume;
 		// With a duration of 0 the loop never runs: the old source is destroyed at once and the
 		// new one keeps the volume it was given.
 		while (time < duration)
 		{
 			if (fadeIn)
-				fadeIn.volume = FadeCurve.Evaluate(time / duration);
+				fadeIn.volume = FadeCurve.Evaluate(time / duration) * level;
 			if (fadeOut)
-				fadeOut.volume = FadeCurve.Evaluate(1 - (time / duration));
+				fadeOut.volume = FadeCurve.Evaluate(1 - (time / duration)) * level;
 
 			time += Time.deltaTime;
 			yield return null;
@@ -216,6 +217,7 @@ public class AudioManager : MonoBehaviour
 			GameObject go = new GameObject("Ambience", typeof(AudioSource));
 			go.audio.clip = audio;
 			go.audio.loop = true;
+			go.audio.volume = Instance.ambienceVolume;
 			go.audio.Play();
 			Instance.StartCoroutine(Instance.CrossFade(go.audio, Instance._ambient, duration, false));
 		}
@@ -262,10 +264,10 @@ public class AudioManager : MonoBehaviour
 
 	public IEnumerator DuckDownVolume(float volume, float duration, bool music, bool ambience, params AudioEvent[] exceptions)
 	{
-		// The ducking fades down over 0.4 s, holds for duration minus 0.8 s, then fades back to
-		// full over 0.8 s.
-		StartCoroutine(FadeOutVolume(volume, 0.4f, music, ambience, exceptions));
-		float time = 0;
+		// The ducking fades down over 0.4 s, holds until 0.8 s before the end of duration, then
+		// fades back to full over 0.8 s.
+		yield return StartCoroutine(FadeOutVolume(volume, 0.4f, music, ambience, exceptions));
+		float time = 0.4f;
 
 		while (time < duration - 0.8f)
 		{

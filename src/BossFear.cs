@@ -113,7 +113,7 @@ public class BossFear : MonoBehaviour {
 		Vector3 offsetDoor = new Vector3(0,5,0);
 		while (time < duration) {
 			door.position = Vector3.Lerp(door.position, initialPosition + offsetDoor, time/duration);
-            _doorExit.transform.eulerAngles = Vector3.Lerp(door.transform.eulerAngles, _doorExitRotation, (time)/duration);
+            _doorExit.transform.eulerAngles = Vector3.Lerp(_doorExit.transform.eulerAngles, _doorExitRotation, (time)/duration);
 			time += Time.deltaTime;
 			yield return null;
 		}

@@ -57,6 +57,7 @@ public class BossSpawnFeedback : MonoBehaviour {
 
 	public IEnumerator Disappear(Vector3 newPosition) {
 		float t = time;
+		StopCoroutine("Appear");
 		renderer.enabled = true;
 		while (t > 0) {
 			t -= Time.deltaTime;
@@ -70,7 +71,8 @@ public class BossSpawnFeedback : MonoBehaviour {
 
 		// Vector3.zero means "don't reappear".
 		if (newPosition != Vector3.zero) {
-			GoToPosition(newPosition);
+			transform.position = newPosition;
+			StartCoroutine("Appear");
 		}
 	}
 
@@ -80,7 +82,7 @@ public class BossSpawnFeedback : MonoBehaviour {
 	public void Disappear() {
 		if (appeared) {
 			StopCoroutine("Disappear");
-			StartCoroutine(Disappear(Vector3.zero));
+			StartCoroutine("Disappear", Vector3.zero);
 		}
 	}
 }

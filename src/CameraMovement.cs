@@ -89,9 +89,7 @@ public class CameraMovement : MonoBehaviour
         float dif = Mathf.Abs(camera.fieldOfView - fov);
         while (dif > ZOOM_DIF)
         {
-            // Time.time is seconds since startup, so after the first second the factor is at least
-            // 1 and the lerp snaps straight to the target.
-            camera.fieldOfView = Mathf.Lerp(camera.fieldOfView, fov, Time.time);
+            camera.fieldOfView = Mathf.Lerp(camera.fieldOfView, fov, Time.deltaTime);
             dif = Mathf.Abs(camera.fieldOfView - fov);
 
             // Results outside the min/max range are clamped and end the loop at once.

@@ -87,7 +87,7 @@ public class CharacterMovement : MonoBehaviour
     IEnumerator ExitLevel()
     {
         // Never ends by itself; it stops only through StopAllCoroutines or when the object is
-        // disabled.
+        // disabled. Run stops only the point walk, so it keeps this routine going.
         while (true)
         {
             // Aims one unit to the right every frame, which keeps the character facing right and
@@ -114,7 +114,12 @@ public class CharacterMovement : MonoBehaviour
         }
 
         // Stops any point-walk routine so a hold always overrides a walk to a tapped point.
-        StopAllCoroutines();
+        StopCoroutine("MoveToPointRoutine");
+        if (_wallMove)
+        {
+            TouchManager.Instance.enabled = true;
+            _wallMove = false;
+        }
         _holdWalkTarget.HoldGoToPosition(touchPosition);
         _walkTarget.Disappear();
         float diff = transform.position.x - touchPosition.x;
@@ -178,23 +183,23 @@ public class CharacterMovement : MonoBehaviour
             _walkTarget.GoToPosition(touchPosition);
             _holdWalkTarget.Disappear();
             StopAllCoroutines();
-            StartCoroutine(MoveToPointRoutine(touchPosition));
+            StartCoroutine("MoveToPointRoutine", touchPosition);
         }
     }
 
     public void WallHitMove(Vector3 touchPosition)
     {
-        // Touch input stays disabled until MoveToPointRoutine reaches the point and clears
-        // _wallMove.
-        TouchManager.Instance.enabled = false;
+        // Touch input stays disabled until MoveToPointRoutine reaches the point, or a hold
+        // replaces it, and clears _wallMove.
         _walkTarget.renderer.enabled = false;
         _holdWalkTarget.renderer.enabled = false;
         if (IsGrounded)
         {
+            TouchManager.Instance.enabled = false;
             StopAllCoroutines();
             _wallMove = true;
 
-            StartCoroutine(MoveToPointRoutine(touchPosition));
+            StartCoroutine("MoveToPointRoutine", touchPosition);
         }
     }
 
@@ -210,7 +215,7 @@ public class CharacterMovement : MonoBehaviour
         if (IsGrounded)
         {
             StopAllCoroutines();
-            StartCoroutine(MoveToPointRoutine(touchPosition));
+            StartCoroutine("MoveToPointRoutine", touchPosition);
         }
     }
 
@@ -262,7 +267,8 @@ public class CharacterMovement : MonoBehaviour
         {
             transform.position = transform.position.Z(0);
             dir += Physics.gravity * GRAVITY * Time.deltaTime;
-            if (IsGrounded)
+            transform.position += dir * Time.deltaTime;
+            if (IsGrounded && dir.y < 0)
             {
                 jump = false;
             }

@@ -37,9 +37,9 @@ public class ClockSmallHand : MonoBehaviour
 		float endAngle = GetRotationForState(_currentState + stateAdd);
 		
 		float endTime = Time.time + _turnTime;
-		// C# % keeps the sign, so stepping back from state 0 stores -1; the angle formula still
-		// handles negative states.
-		_currentState = (_currentState + stateAdd) % _states;
+		// A full turn is 2 * _states steps. C# % keeps the sign, so stepping back from state 0
+		// stores -1; the angle formula still handles negative states.
+		_currentState = (_currentState + stateAdd) % (2 * _states);
 
 		while (Time.time < endTime)
 		{

@@ -123,7 +123,7 @@ public class PlayerRope : MonoBehaviour
         if (_clockSmallHand == null && surface.transform.parent != null) {
             _clockSmallHand = surface.transform.parent.GetComponent<ClockSmallHand>();
         }
-        else if (_hatch == null && _clockSmallHand == null) {
+        if (_hatch == null && _clockSmallHand == null) {
             if (surface.collider.bounds.max.y < GetEndOfRopeTransform().position.y) {
                 return false;
             }
@@ -281,11 +281,13 @@ public class PlayerRope : MonoBehaviour
         TouchManager.Instance.OnTapAndHoldEnd   += OnTapAndHoldEnd;
         
         InitializeLineRenderer();
-        InitializeRopeCylinder();
+        if (_ropeCylinder == null) {
+            InitializeRopeCylinder();
+        }
     }
 
     private void OnTap(Vector3 worldPosition) {
-        if (_ropeState != RopeState.Unused && _ropeState != RopeState.Shooting) {
+        if (_ropeState != RopeState.Unused && _ropeState != RopeState.Shooting && _ropeState != RopeState.Retracting) {
             LetGoOfRope();
         }
     }
@@ -365,11 +367,13 @@ public class PlayerRope : MonoBehaviour
     private void OnTapAndHoldStart(Vector3 worldPosition) {
         if (_ropeState == RopeState.Swinging || _ropeState == RopeState.OnHatch || _ropeState == RopeState.OnClockSmallHand) {
             ReelingGesture.Instance.StartRecognizingGesture();
+            ReelingGesture.Instance.OnReelingGestureUpdate -= OnReelingGestureUpdate;
             ReelingGesture.Instance.OnReelingGestureUpdate += OnReelingGestureUpdate;
         }
 
         if (_ropeState == RopeState.Swinging) {
             SwipeGesture.Instance.StartRecognizingGesture();
+            SwipeGesture.Instance.OnSwipeGestureComplete -= OnSwipeGestureComplete;
             SwipeGesture.Instance.OnSwipeGestureComplete += OnSwipeGestureComplete;
         }
     }
@@ -580,10 +584,8 @@ public class PlayerRope : MonoBehaviour
     }
 
     private float NormalizeAngle(float angle) {
-        // Wraps into -pi to pi for angles above -pi. C# % keeps the sign of the dividend, so
-        // inputs below -pi stay below -pi. This still works for the "< 0" test in
-        // CanUnbreakLastRopeSegment.
-        return (angle + Mathf.PI) % (2 * Mathf.PI) - Mathf.PI;
+        // Wraps into -pi to pi, also for angles below -pi.
+        return Mathf.Repeat(angle + Mathf.PI, 2 * Mathf.PI) - Mathf.PI;
     }
 
     private void ChangeRopeLength(float newLength) {
@@ -1000,7 +1002,8 @@ public class PlayerRope : MonoBehaviour
 
     private void SetPlungerRotation(float angle) {
         // Maps the 2D hit angle to the plunger's 3D orientation. It is flipped around Y for the
-        // left half so the model stays upright.
+        // left half so the model stays upright. Atan2's -180 to 0 is taken as 180 to 360 first.
+        angle = Mathf.Repeat(angle, 360);
         Vector3 eulerAngle = angle > 90 && angle < 270 ? new Vector3(angle + 180, 270, 0) : new Vector3(360 - angle, 90, 0);
         plunger.eulerAngles = eulerAngle;
     }
@@ -1134,6 +1137,10 @@ public class PlayerRope : MonoBehaviour
                     TryReel(_tryReel);
                 }
                 _tryReel = 0;
+                // A hatch or clock hand release ends the swing for this step too.
+                if (!IsInUse) {
+                    return;
+                }
             }
 
             PhysicsSwingingRopeUpdate();
@@ -1172,9 +1179,9 @@ public class PlayerRope : MonoBehaviour
         Vector2 moveVector = CalculateCirclePoint(Vector2.zero, _ropeAngle, _ropeLength) * ropelengthDelta;
         bool    success = false;
         if (CanMoveRopeEndBy(moveVector) && CanAddToRopeLength(ropelengthDelta)) {
-            // Without locked segments the length is clamped to the minimum. With wraps it may go
-            // shorter because the total still includes the locked parts.
-            if (_lockedRopeSegments.Count == 0 && _ropeLength + ropelengthDelta < _minimumRopeLength) {
+            // The active length is clamped to the minimum, with wraps too, so it never reaches
+            // zero.
+            if (_ropeLength + ropelengthDelta < _minimumRopeLength) {
                 ChangeRopeLength(_minimumRopeLength);
                 success = true;
             }

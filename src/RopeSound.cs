@@ -85,7 +85,7 @@ public class RopeSound : MonoBehaviour
 			creakLoop.Stop();
 			_first = true;
 		}
-		else if(_first && Mathf.Sign(velocity) > 0.3 && (pointInCircle.x > 0.3f || pointInCircle.x < -0.3f))
+		else if(_first && Mathf.Abs(velocity) > 0.3f && (pointInCircle.x > 0.3f || pointInCircle.x < -0.3f))
 		{
 			AudioManager.Play(creakLoop);
 			_first = false;

@@ -21,6 +21,7 @@ public class TheFearMovement : MonoBehaviour
 
 	private bool _canMove = false;
 	private bool _isJumping;
+	private TriggerBehavior _jumpTrigger;
 
 	public State state;
 
@@ -101,7 +102,7 @@ public class TheFearMovement : MonoBehaviour
 
 		float DURATION_TIME = trigger.JumpDuration;
 		float _bezierTime = 0;
-		float _tempYPosition = 0;
+		float _tempYPosition = _startPoint.y;
 		bool _isTriggered = false;
 		// Play jump animation.
 
@@ -176,6 +177,7 @@ public class TheFearMovement : MonoBehaviour
 
 	public void Jump(Vector2 _startPoint, Vector2 _controlPoint, Vector2 _endPoint, TriggerBehavior trigger)
 	{
+		_jumpTrigger = trigger;
 		StartCoroutine(JumpRoutine(_startPoint, _controlPoint, _endPoint, trigger));
 	}
 
@@ -183,12 +185,16 @@ public class TheFearMovement : MonoBehaviour
 	{
 		// Keeps a single MoveRoutine running, and also stops any jump in progress.
 		StopAllCoroutines();
+		_isJumping = false;
+		if(_jumpTrigger) _jumpTrigger.isTriggered = false;
 		StartCoroutine(MoveRoutine(move));
 	}
 
 	public void MoveAfterRefuseAnim()
 	{
 		StopAllCoroutines();
+		_isJumping = false;
+		if(_jumpTrigger) _jumpTrigger.isTriggered = false;
 		_animator.Play(walkState);
 		_animator.SetFloat("walkFloat", Random.Range(0.1f, 1));
 	}

@@ -128,6 +128,7 @@ public class TutorialReel : PlayerInteractionDistance
             trail.enabled = false;
             trailScript.enabled = false;
             _enabled = false;
+            ReelingGesture.Instance.OnReelingGestureUpdate -= HandleOnReelingGestureUpdate;
             // Gives back the actions locked at the start. Reeling stays allowed.
             Character.Instance.Rope.CanLetGo = true;
             Character.Instance.Rope.CanSwipeLeft = true;

@@ -67,11 +67,12 @@ public class TutorialSwipe : PlayerInteractionDistance
             _startSwipeTutorial = false;
         }
 
-        // Runs every frame once the swipe arrow shows, adding another handler each time. The
-        // single removal below takes off only one of them.
+        // Runs every frame once the swipe arrow shows; the handler is taken off before it is
+        // added, so it is subscribed only once and the removal below takes it off.
         if (_firstTimeSwipe)
         {
             SwipeGesture.Instance.StartRecognizingGesture();
+            SwipeGesture.Instance.OnSwipeGestureComplete -= HandleOnSwipeGestureComplete;
             SwipeGesture.Instance.OnSwipeGestureComplete += HandleOnSwipeGestureComplete;
         }
 

@@ -74,6 +74,10 @@ public class AudioMenuTests
         Assert.Same(second, music.clip);
         Assert.True(music.isPlaying);
         Assert.Single(Object.FindObjectsOfType(typeof(AudioSource)));
+
+        AudioManager.Instance.ambienceVolume = 0.5f;
+        AudioManager.PlayAmbient(first, 0);
+        Assert.Equal(0.5f, GameObject.Find("Ambience").audio.volume);
     }
 
     [Fact]

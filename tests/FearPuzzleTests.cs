@@ -268,6 +268,15 @@ public class FearPuzzleTests
         // The curve is sampled once a frame, its last sample a frame past the end point.
         Assert.True(Vector3.Distance(new Vector3(4, 0, 0), TheFear.Instance.transform.position) < 0.2f);
         Assert.False(jump.isTriggered);
+
+        // Stopped mid-jump (as by an unsafe checkpoint): the Fear idles and can jump again.
+        FearTo(0);
+        Host.Step(2);
+        TheFearMovement movement = TheFear.Instance.GetComponent<TheFearMovement>();
+        movement.Move(false);
+        Host.Step(1);
+        Assert.False(jump.isTriggered);
+        Assert.Equal(TheFearMovement.State.IDLE, movement.state);
     }
 
     [Fact]
@@ -310,6 +319,7 @@ public class FearPuzzleTests
         Assert.True(tutorial.swipeTutorialComplete);
         Assert.True(rope.CanShoot && rope.CanSwipeLeft && rope.CanLetGo);
         Assert.False(arrow.enabled);
+        Assert.Null(Host.Get<Delegate>(SwipeGesture.Instance, "OnSwipeGestureComplete"));
     }
 
     [Fact]
@@ -341,6 +351,12 @@ public class FearPuzzleTests
         }
         Host.Step(1);
         Assert.True(rope.ActiveRopeSegmentLength <= 2 && rope.CanShoot && rope.CanLetGo && rope.CanSwipeLeft && rope.CanSwipeRight);
+
+        // The rope's target marker, moved while the rope is in use, shrinks and shows again.
+        Target target = Host.Get<Target>(rope, "_target");
+        target.GoToPosition(Vector3.one);
+        Host.Step(90);
+        Assert.True(target.appeared && target.renderer.enabled);
     }
 
     [Fact]

@@ -110,6 +110,13 @@ public class PlayerInputTests
         Host.Step(1);
         Assert.Equal(Character.SideFacing.RIGHT, Character.Instance.Side);
         Assert.DoesNotContain("RunEnd", events);
+        Assert.True(events.FindAll(e => e == "RunStart").Count > 10);
+
+        // A wall hit in the air leaves the finger in control.
+        boy.transform.position = new Vector3(0, 5, 0);
+        Host.Step(1);
+        boy.GetComponent<CharacterMovement>().WallHitMove(Vector3.zero);
+        Assert.True(TouchManager.Instance.enabled);
     }
 
     [Fact]
@@ -143,6 +150,8 @@ public class PlayerInputTests
         Assert.Contains("MissHit", events);
         Assert.DoesNotContain("GunHit", events);
 
+        Play.Tap(new Vector3(-5, 6, 0));
+        Assert.DoesNotContain("JumpOffRope", events);
         Host.Step(20);
         Assert.Contains("DeactivateRope", events);
         Assert.False(Character.Instance.Rope.IsInUse);
@@ -234,6 +243,12 @@ public class PlayerInputTests
         List<int> points = new List<int>();
         for (int i = 0; i < 100; i++)
         {
+            // The same angle a turn lower, as a swing beyond -180 degrees gives it.
+            if (points.Count == 2 && line.positions.Count == 3)
+            {
+                PlayerRope rope = Character.Instance.Rope;
+                Host.Set(rope, "_ropeAngle", Host.Get<float>(rope, "_ropeAngle") - 2 * Mathf.PI);
+            }
             Host.Step(1);
             if (points.Count == 0 || points[points.Count - 1] != line.positions.Count)
             {
@@ -298,6 +313,16 @@ public class PlayerInputTests
 
         Assert.Equal(180f / 7, Mathf.Abs(Mathf.DeltaAngle(before, hand.transform.eulerAngles.z)), 1);
         Assert.Contains("JumpOffRope", events);
+
+        // Fourteen steps clockwise make a full turn, past the last state.
+        before = hand.transform.eulerAngles.z;
+        for (int i = 0; i < 14; i++)
+        {
+            float a = hand.transform.eulerAngles.z * Mathf.Deg2Rad;
+            hand.GetComponent<ClockSmallHand>().Pull(new Vector2(Mathf.Cos(a), Mathf.Sin(a)));
+            Host.Step(60);
+        }
+        Assert.InRange(Mathf.DeltaAngle(before, hand.transform.eulerAngles.z), -3, 3);
     }
 
     [Fact]
@@ -417,6 +442,7 @@ public class PlayerInputTests
     [Theory]
     [InlineData("the ground he stands on")]
     [InlineData("a block behind a blocking one")]
+    [InlineData("a block in a room below him")]
     public void TheRopeIsNotShotAt(string surface)
     {
         GameObject target = null;
@@ -429,6 +455,11 @@ public class PlayerInputTests
                 target = Floor();
                 target.layer = Levels.STICK_LAYER;
                 target.transform.parent = new GameObject("Room").transform;
+            }
+            else if (surface == "a block in a room below him")
+            {
+                tapAt = new Vector3(3, -2, 0);
+                Block(tapAt).transform.parent = new GameObject("Room").transform;
             }
             else
             {
